@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class DashTriggerMechanics : MonoBehaviour
+{
+    public Rigidbody2D rb;
+    GameObject player;
+    private Vector2 initialPosition;
+    private Vector2 finalPosition;
+
+    void Start()
+    {
+        player = GameObject.Find("Player");
+        rb = GetComponent<Rigidbody2D>();
+    }
+    void FixedUpdate()
+    {
+        rb.velocity = player.GetComponent<PlayerMechanics>().rb.velocity;
+        if (player.GetComponent<Rigidbody2D>().IsTouchingLayers(9))
+        {
+            transform.position = player.transform.position;
+        }
+    }
+
+    void OnTriggerEnter2D(Collider2D collision)
+    {
+
+    }
+
+    public void Dash(Vector2 initial, Vector2 final)
+    {
+        Debug.Log("DashTrigger found");
+        List<RaycastHit2D> lrh = new List<RaycastHit2D>();
+        Physics2D.Raycast(initial, final, new ContactFilter2D(), lrh);
+        Debug.Log("RayCast completed");
+        for (int i = 0; i < lrh.Count; i++)
+        {
+            if (lrh[i].collider.gameObject.layer == 8)
+            {
+                Debug.Log("Enemy hit");
+            }
+        }
+    }
+}
