@@ -23,8 +23,7 @@ public static class Program
             var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             try
             {
-                var numbers = words.Skip(words.FirstOrDefault() == "call" ? 3 : words.FirstOrDefault() == "hold" ? 2 : 1)
-                    .Select(w => float.Parse(w, CultureInfo.InvariantCulture));
+                float[] Numbers(int from) => words.Skip(from).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray();
                 switch (words.FirstOrDefault())
                 {
                     case null:
@@ -33,14 +32,14 @@ public static class Program
                         quit = true;
                         break;
                     case "hold":
-                        Input.axes[words[1]] = numbers.First();
+                        Input.axes[words[1]] = Numbers(2)[0];
                         break;
                     case "press":
                         Input.keysDown.Add(Enum.Parse<KeyCode>(words[1]));
                         Engine.Step();
                         break;
                     case "click":
-                        var click = numbers.ToArray();
+                        var click = Numbers(1);
                         Input.buttonsDown.Add((int)click[0]);
                         if (click.Length == 3)
                             Input.mousePosition = new Vector3(click[1], click[2]);
@@ -48,13 +47,13 @@ public static class Program
                         break;
                     case "call":
                         // Four numbers make the two points of DashTriggerMechanics.Dash.
-                        var n = numbers.ToArray();
+                        var n = Numbers(3);
                         object value = n.Length == 4 ? new object[] { new Vector2(n[0], n[1]), new Vector2(n[2], n[3]) } : n.Length == 1 ? n[0] : null;
                         GameObject.Find(words[1]).SendMessage(words[2], value);
                         Engine.Step();
                         break;
                     case "wait":
-                        for (int frames = Engine.Frames(numbers.First()); frames > 0 && !quit; frames--)
+                        for (int frames = Engine.Frames(Numbers(1)[0]); frames > 0 && !quit; frames--)
                             Engine.Step();
                         break;
                     case "show":
@@ -65,7 +64,7 @@ public static class Program
                         break;
                 }
             }
-            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is InvalidOperationException || e is ArgumentException || e is NullReferenceException)
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException || e is NullReferenceException)
             {
                 Console.WriteLine("Cannot do: " + line);
             }

@@ -68,8 +68,11 @@ namespace UnityEngine
         // A UI button's or an animation event's message; an object[] value carries several arguments.
         public void SendMessage(string methodName, object value = null)
         {
+            bool received = false;
             foreach (var b in components.OfType<MonoBehaviour>().ToList())
-                Engine.Call(b, methodName, value == null ? new object[0] : value as object[] ?? new[] { value });
+                received |= Engine.Call(b, methodName, value == null ? new object[0] : value as object[] ?? new[] { value });
+            if (!received)
+                Debug.LogError($"SendMessage {methodName} has no receiver!");
         }
 
         public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
@@ -298,14 +301,14 @@ namespace UnityEngine
         }
 
         // Unity finds a script's message methods by name, private ones too.
-        internal static void Call(MonoBehaviour target, string name, params object[] args)
+        internal static bool Call(MonoBehaviour target, string name, params object[] args)
         {
             var key = (target.GetType(), name, args.Length);
             if (!methods.TryGetValue(key, out var m))
                 methods[key] = m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                     .FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
             if (m == null)
-                return;
+                return false;
             var types = m.GetParameters();
             try
             {
@@ -315,6 +318,7 @@ namespace UnityEngine
             {
                 Debug.LogError(e.InnerException);
             }
+            return true;
         }
 
         internal static void Resume(Routine r)
