@@ -44,8 +44,9 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             active = value;
+            var tree = Engine.Tree(this).ToList();
             if (!value)
-                Engine.routines.RemoveAll(r => Engine.Tree(this).Contains(r.owner.gameObject));
+                Engine.routines.RemoveAll(r => tree.Contains(r.owner.gameObject));
         }
 
         public T GetComponent<T>()
@@ -283,7 +284,6 @@ namespace UnityEngine
                         o.destroyed = true;
                         objects.Remove(o);
                         routines.RemoveAll(r => r.owner.gameObject == o);
-                        invokes.RemoveAll(i => i.owner.gameObject == o);
                     }
             Input.keysDown.Clear();
             Input.buttonsDown.Clear();
