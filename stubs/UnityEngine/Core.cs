@@ -44,9 +44,10 @@ namespace UnityEngine
         public void SetActive(bool value)
         {
             active = value;
+            if (value)
+                return;
             var tree = Engine.Tree(this).ToList();
-            if (!value)
-                Engine.routines.RemoveAll(r => tree.Contains(r.owner.gameObject));
+            Engine.routines.RemoveAll(r => tree.Contains(r.owner.gameObject));
         }
 
         public T GetComponent<T>()
