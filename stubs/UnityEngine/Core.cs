@@ -292,7 +292,7 @@ namespace UnityEngine
                 Load(loading);
         }
 
-        static List<GameObject> Live() => objects.Where(o => o.activeInHierarchy).ToList();
+        internal static List<GameObject> Live() => objects.Where(o => o.activeInHierarchy).ToList();
 
         static void Each(Func<MonoBehaviour, bool> pick, string message)
         {

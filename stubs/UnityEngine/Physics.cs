@@ -71,12 +71,13 @@ namespace UnityEngine
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {
-            var key = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
             if (ignore)
-                ignored.Add(key);
+                ignored.Add(LayerPair(layer1, layer2));
             else
-                ignored.Remove(key);
+                ignored.Remove(LayerPair(layer1, layer2));
         }
+
+        static (int, int) LayerPair(int layer1, int layer2) => (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
 
         public static int Raycast(Vector2 origin, Vector2 direction, ContactFilter2D contactFilter, List<RaycastHit2D> results)
         {
@@ -103,23 +104,23 @@ namespace UnityEngine
         }
 
         static List<BoxCollider2D> Colliders() =>
-            Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<BoxCollider2D>()).Where(c => c.enabled).ToList();
+            Engine.Live().SelectMany(o => o.components.OfType<BoxCollider2D>()).Where(c => c.enabled).ToList();
 
         // One physics step, run after FixedUpdate.
         internal static void Simulate()
         {
-            foreach (var body in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody2D>()))
+            foreach (var body in Engine.Live().SelectMany(o => o.components.OfType<Rigidbody2D>()))
                 body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
             var colliders = Colliders();
+            var bodies = colliders.ToDictionary(c => c, c => c.attachedRigidbody);
             var touching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
             var entered = new List<(BoxCollider2D a, BoxCollider2D b, Vector2 normal)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     BoxCollider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
-                    int layerA = a.gameObject.layer, layerB = b.gameObject.layer;
-                    if (bodyA == bodyB || ignored.Contains((Math.Min(layerA, layerB), Math.Max(layerA, layerB))))
+                    Rigidbody2D bodyA = bodies[a], bodyB = bodies[b];
+                    if (bodyA == bodyB || ignored.Contains(LayerPair(a.gameObject.layer, b.gameObject.layer)))
                         continue;
                     // The normal points from b towards a, along the axis of least overlap.
                     Vector2 gap = a.transform.position - b.transform.position, reach = (a.size + b.size) / 2;
