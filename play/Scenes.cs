@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public static class Scenes
 {
     public const int Menu = 0, Level = 1, BossRoom = 2, TimeUp = 21, Credits = 22;
-    const int PlayerLayer = 7, EnemyLayer = 8, PlayerBulletLayer = 10, EnemyBulletLayer = 11, DashLayer = 12;
+    const int PlayerLayer = 7, EnemyLayer = 8, WallLayer = 9, PlayerBulletLayer = 10, EnemyBulletLayer = 11, DashLayer = 12;
 
     public static void Register()
     {
@@ -140,7 +140,7 @@ public static class Scenes
         sword.AddComponent<SwordMechanics>().Set("slash", Clip("Slash", .3f));
 
         foreach (var (x, y, w, h) in new[] { (-12f, 0f, 4f, 16f), (12f, 0f, 4f, 16f), (0f, 8f, 28f, 4f), (0f, -8f, 28f, 4f) })
-            Box(Make("Wall", x, y, tag: "Wall"), w, h);
+            Box(Make("Wall", x, y, tag: "Wall", layer: WallLayer), w, h);
         return player;
     }
 

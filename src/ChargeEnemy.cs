@@ -86,7 +86,7 @@ public class ChargeEnemy : MonoBehaviour
 
     IEnumerator ShootOnCharge()
     {
-        Vector3 projectileDir = Vector2.Perpendicular(rb.velocity);
+        Vector3 projectileDir = Vector2.Perpendicular(rb.velocity).normalized;
 
         GameObject bullet1 = Instantiate(projectile, transform.position, Quaternion.identity);
         bullet1.GetComponent<Rigidbody2D>().velocity = projectileDir * projectileSpeed;

@@ -16,7 +16,7 @@ public class DashTriggerMechanics : MonoBehaviour
     void FixedUpdate()
     {
         rb.velocity = player.GetComponent<PlayerMechanics>().rb.velocity;
-        if (player.GetComponent<Rigidbody2D>().IsTouchingLayers(9))
+        if (player.GetComponent<Rigidbody2D>().IsTouchingLayers(1 << 9))
         {
             transform.position = player.transform.position;
         }
@@ -31,7 +31,7 @@ public class DashTriggerMechanics : MonoBehaviour
     {
         Debug.Log("DashTrigger found");
         List<RaycastHit2D> lrh = new List<RaycastHit2D>();
-        Physics2D.Raycast(initial, final, new ContactFilter2D(), lrh);
+        Physics2D.Raycast(initial, final - initial, new ContactFilter2D(), lrh);
         Debug.Log("RayCast completed");
         for (int i = 0; i < lrh.Count; i++)
         {

@@ -10,7 +10,7 @@ public class Door : MonoBehaviour
     [SerializeField] int teleportDoor;
     static int currentDoor = 0;
     public static Vector3 currentDoorPos = new Vector3(0, -2, 0);
-    static bool canTeleport = false;
+    public static bool canTeleport = false;
 
     //For functioning as an exit to a hidden level
     public bool isKeyDoor = false;
@@ -46,7 +46,7 @@ public class Door : MonoBehaviour
     {
         if (isKeyDoor == true)
         {
-            if (keysCollected >= 3)
+            if (keysCollected >= 3 && collision.gameObject.tag == "Player")
             {
                 Invoke("TeleportPlayer", 0.33f);
             }

@@ -6,7 +6,7 @@ public class Key : MonoBehaviour
     public static Vector2 respawnPoint = new Vector2(0, -2);
     public static int sceneNumber = 1;
 
-    private static bool[] keysDestroyed = new bool[3];
+    public static bool[] keysDestroyed = new bool[3];
     public int id;
 
     public AudioClip keyPickup;

@@ -23,6 +23,9 @@ public class LoadScene : MonoBehaviour
         Key.sceneNumber = 1;
         PlayerHealth.health = 5;
         Door.keysCollected = 0;
+        Key.keysDestroyed = new bool[3];
+        Door.canTeleport = false;
+        Door.currentDoorPos = new Vector3(0, -2, 0);
         Timer.time = 300f;
         SceneManager.LoadScene(sceneNumber);
     }

@@ -21,9 +21,6 @@ public class JobTests
     {
         System.Console.SetError(log);
         System.Console.SetOut(output);
-        foreach (var (type, field, value) in new (System.Type, string, object)[] { (typeof(Key), "keysDestroyed", new bool[3]), (typeof(Door), "canTeleport", false) })
-            type.GetField(field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, value);
-        Door.currentDoorPos = new Vector3(0, -2);
         Input.axes.Clear();
         Scenes.Register();
         Engine.Load(Scenes.TimeUp);
@@ -74,13 +71,22 @@ public class JobTests
     [Fact]
     public void RestartResetsTheRun()
     {
-        NewRun(Scenes.TimeUp);
+        NewRun(Scenes.BossRoom);
+        Input.axes["Vertical"] = -1;
+        Wait(1.5f); // through the door to the level's door
+        Input.axes["Vertical"] = 0;
+        Assert.Equal(new Vector3(0, 3.5f), Door.currentDoorPos);
+        Key.keysDestroyed[0] = true;
+        Engine.Load(Scenes.TimeUp);
         (CrystalTracker.crystals, PlayerHealth.health, Door.keysCollected, Timer.time, Key.sceneNumber) = (1, 2, 3, 4, 2);
         Key.respawnPoint = new Vector2(5, 5);
         GameObject.Find("Restart").SendMessage("OnButtonPress");
         Wait(.02f);
         Assert.Equal((5, 5, 0, 300f, 1, new Vector2(0, -2)), (CrystalTracker.crystals, PlayerHealth.health, Door.keysCollected, Timer.time, Key.sceneNumber, Key.respawnPoint));
         Assert.Equal(Scenes.Level, Scene);
+        Wait(.02f);
+        Assert.NotNull(GameObject.Find("Key 0"));
+        Assert.Equal((new Vector3(0, -2), new Vector3(0, -2)), (GameObject.Find("Player").transform.position, Door.currentDoorPos));
     }
 
     [Fact]
@@ -118,7 +124,8 @@ public class JobTests
         Wait(.2f);
         Assert.Equal(85, pillager.GetComponent<EnemyHealth>().Health);
         Assert.True(player.transform.position.x > 7);
-        GameObject.Find("DashTrigger").SendMessage("Dash", new object[] { new Vector2(-10, 3), new Vector2(1, 0) });
+        Assert.InRange(GameObject.Find("DashTrigger").transform.position.x - player.transform.position.x, 0, .1f); // kept at the player against the wall
+        GameObject.Find("DashTrigger").SendMessage("Dash", new object[] { new Vector2(-10, 3), new Vector2(10, 3) });
         Assert.Contains("Enemy hit", log.ToString());
     }
 
@@ -243,6 +250,7 @@ public class JobTests
         var pair = Engine.objects.Where(o => o.name == "Bullet").Select(b => b.GetComponent<Rigidbody2D>().velocity).ToList();
         Assert.Equal(2, pair.Count);
         Assert.All(pair, v => Assert.Equal(0, Vector2.Dot(v, charger.velocity), 3));
+        Assert.All(pair, v => Assert.Equal(6, v.magnitude, 3));
     }
 
     [Fact]
