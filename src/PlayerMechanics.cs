@@ -61,10 +61,9 @@ public class PlayerMechanics : MonoBehaviour
     {
         Physics2D.IgnoreLayerCollision(7, 8);
         dashing = true;
-        WaitForSeconds WFS = new WaitForSeconds(0.2f);
         Vector3 dashDir = new Vector3(horizontal, vertical).normalized;
         rb.velocity = dashDir * dashSpeed;
-        yield return WFS;
+        yield return new WaitForSeconds(0.2f);
         rb.velocity = dashDir;
         dashing = false;
         Physics2D.IgnoreLayerCollision(7, 8, false);
