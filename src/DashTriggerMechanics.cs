@@ -30,12 +30,12 @@ public class DashTriggerMechanics : MonoBehaviour
     public void Dash(Vector2 initial, Vector2 final)
     {
         Debug.Log("DashTrigger found");
-        List<RaycastHit2D> lrh = new List<RaycastHit2D>();
-        Physics2D.Raycast(initial, final - initial, new ContactFilter2D(), lrh);
+        List<RaycastHit2D> hits = new List<RaycastHit2D>();
+        Physics2D.Raycast(initial, final - initial, new ContactFilter2D(), hits);
         Debug.Log("RayCast completed");
-        for (int i = 0; i < lrh.Count; i++)
+        for (int i = 0; i < hits.Count; i++)
         {
-            if (lrh[i].collider.gameObject.layer == 8)
+            if (hits[i].collider.gameObject.layer == 8)
             {
                 Debug.Log("Enemy hit");
             }
