@@ -32,9 +32,9 @@ public class PlayerGun : MonoBehaviour
             // The bullet's local right axis points at the cursor, so the velocity set below
             // follows that direction.
             Quaternion rotation = Quaternion.AngleAxis(Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg, Vector3.forward); // rotate the gun and projectile depending on where the mouse is at
-            GameObject BULLET = Instantiate(bullet, transform.position, rotation); // instantiate bullet gameobject
+            GameObject newBullet = Instantiate(bullet, transform.position, rotation); // instantiate bullet gameobject
 
-            BULLET.GetComponent<Rigidbody2D>().velocity = BULLET.transform.right * bulletSpeed; // add force to bullet
+            newBullet.GetComponent<Rigidbody2D>().velocity = newBullet.transform.right * bulletSpeed; // add force to bullet
         }   
 
 
