@@ -23,7 +23,7 @@ public class PlayerHealth : MonoBehaviour
         // When a scene starts, the slider shows the carried-over health, not 5.
         healthBar.GetComponent<Slider>().value = health; // modify healthbar 
 
-        spriteRenderer = gameObject.transform.GetChild(0).GetComponent<SpriteRenderer>();; // used to flash color feedback
+        spriteRenderer = gameObject.transform.GetChild(0).GetComponent<SpriteRenderer>(); // used to flash color feedback
 
         fade = GameObject.Find("Fade"); 
     }
