@@ -26,7 +26,7 @@ public class LoadScene : MonoBehaviour
         Key.keysDestroyed = new bool[3];
         Door.canTeleport = false;
         Door.currentDoorPos = new Vector3(0, -2, 0);
-        Timer.time = 300f;
+        Timer.time = Timer.initialTime;
         SceneManager.LoadScene(sceneNumber);
     }
 }

@@ -8,7 +8,7 @@ public class Timer : MonoBehaviour
     /// <summary>
     /// Time and position are static, so they carry across scene loads. Start does not reset them.
     /// </summary>
-    public static float time = 300f;
+    public static float time = initialTime;
     public static float initialPositionX = 5.2f;
 
     public const float initialTime = 300f; // initial time
