@@ -2,16 +2,16 @@ using UnityEngine;
 
 public class PlayerBullet : MonoBehaviour
 {
-    private float timesRicothet; // ricochet counter
+    private float timesRicocheted; // ricochet counter
     [SerializeField]
     private int maxRicochet; // max ricochet , after that destroy the bullet
     private void OnCollisionEnter2D(Collision2D collision)
     {
         if (collision.gameObject.CompareTag("Wall"))
         {
-            timesRicothet++;
+            timesRicocheted++;
             // With maxRicochet 2, the bullet survives two wall hits and is destroyed on the third.
-            if (timesRicothet > maxRicochet)
+            if (timesRicocheted > maxRicochet)
             {
                 Destroy(gameObject); // destroy the bullet after max ricochet
             }
