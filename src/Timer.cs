@@ -43,14 +43,14 @@ public class Timer : MonoBehaviour
         // next line stores the new x for the following frame.
         transform.position = new Vector3(initialPositionX + increment * Time.deltaTime/2, transform.position.y, 0); // to fix asymetrical growth from scaling down we do this
 
-        string zero; // string variable to calculate time
+        string seconds; // string variable to calculate time
         // For time 125.7, the remainder is 5.7, which gives "05", so the text shows "2:05".
         if (time % 60 < 10)
-            zero = "0" + ((int)time % 60).ToString();
+            seconds = "0" + ((int)time % 60).ToString();
         else
-            zero = ((int)time % 60).ToString();
+            seconds = ((int)time % 60).ToString();
 
-        GameObject.FindGameObjectWithTag("TimerText").GetComponent<TextMeshProUGUI>().text = ((int)time / 60).ToString() + ":" + zero; // set tmpro
+        GameObject.FindGameObjectWithTag("TimerText").GetComponent<TextMeshProUGUI>().text = ((int)time / 60).ToString() + ":" + seconds; // set tmpro
 
         if (Input.GetKeyDown(KeyCode.Space)) // add cheat for struggling students
         {
