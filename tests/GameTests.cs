@@ -10,8 +10,8 @@ using Xunit;
 // The game keeps its state in statics.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of ../shared/JOBS.md, in the start's scenes, then the rules the jobs rest on.
-public class JobTests
+// One test for each thing the game offers, in the start's scenes, then the rules those rest on.
+public class GameTests
 {
     readonly StringWriter log = new StringWriter(), output = new StringWriter();
 
